@@ -29,6 +29,7 @@ namespace InstallComponent
 			if(mkey!=null)
 			{
 				string FilePath= mkey.GetValue("Path").ToString();
+				mkey.Close();
 				// The stored path is used as a plain prefix, so it must end with a separator for
 				// the script name to land inside the folder.
 				FilePath+="控件注册.bat";
@@ -43,6 +44,7 @@ namespace InstallComponent
 			if(mKey!=null)
 			{
 				string dir= mKey.GetValue("Path").ToString();
+				mKey.Close();
 				DeleteFolder(dir);
 			}
 		}
