@@ -20,10 +20,10 @@ namespace InstallComponent
 			// 该调用是设计器所必需的
 			InitializeComponent();
 
-			this.AfterInstall += new InstallEventHandler (after);
-			this.AfterUninstall+=new InstallEventHandler (afterun);
+			this.AfterInstall += new InstallEventHandler (MyInstaller_AfterInstall);
+			this.AfterUninstall+=new InstallEventHandler (MyInstaller_AfterUninstall);
 		}
-		protected void after(Object sender, InstallEventArgs e)
+		protected void MyInstaller_AfterInstall(Object sender, InstallEventArgs e)
 		{
 			RegistryKey mkey=Registry.ClassesRoot.OpenSubKey ("StudyMfkx",true);
 			if(mkey!=null)
@@ -38,7 +38,7 @@ namespace InstallComponent
 				Process.Start (FilePath);
 			}
 		}
-		protected void afterun(Object sender, InstallEventArgs e)
+		protected void MyInstaller_AfterUninstall(Object sender, InstallEventArgs e)
 		{
 			RegistryKey mKey=Registry.ClassesRoot.OpenSubKey ("StudyMfkx",true);
 			if(mKey!=null)
